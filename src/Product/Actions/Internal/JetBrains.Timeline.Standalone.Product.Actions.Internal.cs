@@ -1,0 +1,4 @@
+namespace JetBrains.Timeline.Standalone.Product.Actions.Internal
+{
+  public class TimelineInternalMenu {}
+}

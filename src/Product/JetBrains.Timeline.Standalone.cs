@@ -1,0 +1,4 @@
+namespace JetBrains.Timeline.Standalone
+{
+  public interface ITimelineProductZone {}
+}
