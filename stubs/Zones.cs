@@ -25,6 +25,13 @@ namespace JetBrains.Application.Parts
 namespace JetBrains.Application.Components
 {
   public interface IComponentContainer {}
+
+  public class ComponentContainer : IComponentContainer
+  {
+    private readonly string myName;
+    public ComponentContainer(string name) => myName = name;
+    public override string ToString() => myName;
+  }
 }
 
 namespace JetBrains.Application.BuildScript.Application.Zones
