@@ -19,9 +19,7 @@ namespace JetBrains.Util
 {
   public class Key<T>
   {
-    private readonly string myName;
-    public Key(string name) => myName = name;
-    public override string ToString() => myName;
+    public Key(string name) {}
   }
 }
 

@@ -121,6 +121,7 @@ public class GenerateSystemModulesDataActionTests : IDisposable
   {
     Put("xunit.assert.dll", "xunit.assert.dll");
     Put(null, "driver.sys");
+    Put("Stubs.dll", "sub/Renamed.dll");
 
     var (output, _, written) = Run("1", myFolder, "1");
 
