@@ -69,8 +69,7 @@ namespace JetBrains.Timeline.Standalone.Wpf.Product.Components
       mySnapshotDocumentWindows = new CollectionEvents<IFramedWindow>(lifetime, "SnapshotDocumentWindows");
       // A window with no data under the key falls back to a null provider, so Provider stays valid
       // when a non-snapshot window is active.
-      var snapshotComponentContainer = ActiveDocumentWindow.TransformSafe(w => w.GetData(ourSnapshotContextProviderKey), DataProviders.Null<IComponentContainer>()).Flatten(true);
-      Provider = snapshotComponentContainer;
+      Provider = ActiveDocumentWindow.TransformSafe(w => w.GetData(ourSnapshotContextProviderKey), DataProviders.Null<IComponentContainer>()).Flatten(true);
 
       myDocumentWindowSink = ActiveDocumentWindow.ToSink(lifetime);
       mySink = Provider.ToSink(lifetime);
