@@ -65,8 +65,7 @@ namespace JetBrains.Timeline.Standalone.Wpf.Product.Actions.Internal
 
       // Null when the dialog closes without a command link, which falls through the switch and
       // does nothing.
-      var choice = wnd.Result.ButtonData?.Value;
-      switch (choice)
+      switch (wnd.Result.ButtonData?.Value)
       {
         case CustomCommand1:
           ProcessFolder(optionsManager, commonFileDialogs, false);
@@ -167,12 +166,10 @@ namespace JetBrains.Timeline.Standalone.Wpf.Product.Actions.Internal
       }
       if (noneNetAssemblies.Count > 0)
       {
-        // A local copy, because the native option is the last and nothing reads the accumulated
-        // text after it.
-        string whatToSave1 = AddSaveInfo(whatToSave, "native modules");
+        whatToSave = AddSaveInfo(whatToSave, "native modules");
         txtNotSavedMessage.CommandLinks
                           .Add(new TaskDialogButtonData(CustomCommand3,
-                                                        String.Format("Store {0}", whatToSave1), ""));
+                                                        String.Format("Store {0}", whatToSave), ""));
       }
 
       txtNotSavedMessage.Buttons.Add(new TaskDialogButtonData(TaskDialogButtons.Cancel));
