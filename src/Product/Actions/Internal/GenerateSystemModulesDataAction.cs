@@ -142,9 +142,9 @@ namespace JetBrains.Timeline.Standalone.Wpf.Product.Actions.Internal
         }
       }
 
-      var txtNotSavedMessage = new TaskDialog {Title = "System Assemblies Generator", Header = "Store result to a file"};
+      var storeResultDialog = new TaskDialog {Title = "System Assemblies Generator", Header = "Store result to a file"};
 
-      txtNotSavedMessage.Content = string.Format(
+      storeResultDialog.Content = string.Format(
         "The folder {0} was processed\n\rNew assemblies: {1}\n\rAlready added assemblies: {2}\n\rNot .Net assemblies: {3}",
         folderPath.QuoteIfNeeded(), newAssemblies.Count, moduleInList.Count, noneNetAssemblies.Count);
 
@@ -155,28 +155,28 @@ namespace JetBrains.Timeline.Standalone.Wpf.Product.Actions.Internal
       if (newAssemblies.Count > 0)
       {
         whatToSave = AddSaveInfo(whatToSave, "new assemblies");
-        txtNotSavedMessage.CommandLinks
-                          .Add(new TaskDialogButtonData(CustomCommand1, String.Format("Store {0}", whatToSave), ""));
+        storeResultDialog.CommandLinks
+                         .Add(new TaskDialogButtonData(CustomCommand1, String.Format("Store {0}", whatToSave), ""));
       }
       if (moduleInList.Count > 0)
       {
         whatToSave = AddSaveInfo(whatToSave, "already added assemblies");
-        txtNotSavedMessage.CommandLinks
-                          .Add(new TaskDialogButtonData(CustomCommand2, String.Format("Store {0}", whatToSave), ""));
+        storeResultDialog.CommandLinks
+                         .Add(new TaskDialogButtonData(CustomCommand2, String.Format("Store {0}", whatToSave), ""));
       }
       if (noneNetAssemblies.Count > 0)
       {
         whatToSave = AddSaveInfo(whatToSave, "native modules");
-        txtNotSavedMessage.CommandLinks
-                          .Add(new TaskDialogButtonData(CustomCommand3,
-                                                        String.Format("Store {0}", whatToSave), ""));
+        storeResultDialog.CommandLinks
+                         .Add(new TaskDialogButtonData(CustomCommand3,
+                                                       String.Format("Store {0}", whatToSave), ""));
       }
 
-      txtNotSavedMessage.Buttons.Add(new TaskDialogButtonData(TaskDialogButtons.Cancel));
-      txtNotSavedMessage.Show();
+      storeResultDialog.Buttons.Add(new TaskDialogButtonData(TaskDialogButtons.Cancel));
+      storeResultDialog.Show();
 
       // Each choice passes the earlier lists as well, matching the cumulative link texts.
-      switch (txtNotSavedMessage.Result.ButtonData?.Value)
+      switch (storeResultDialog.Result.ButtonData?.Value)
       {
         case CustomCommand1:
           SaveToFile(newAssemblies);
